@@ -58,6 +58,8 @@ public class PurchaseController : MonoBehaviour {
 	}
 	private void OnDisable () {
 		Billing.DidFinishRequestForBillingProductsEvent -= OnDidFinishProductsRequest;
+		Billing.DidFinishProductPurchaseEvent			-= OnDidFinishTransaction;
+		Billing.DidFinishRestoringPurchasesEvent		-= OnDidFinishRestoringPurchases;
 	}
 	private void OnDidFinishRestoringPurchases(BillingTransaction[] _transactions, string _error)
 	{
