@@ -133,14 +133,11 @@ namespace UnityEngine
         }
     }
 
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-    }
+    public struct Quaternion { }
 
     public struct Color
     {
-        public float r, g, b, a;
+        public float a;
     }
 
     public static class Mathf
