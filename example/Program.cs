@@ -2,6 +2,7 @@
 // would and wires it; Main then plays the player's moves given on the command line.
 using System;
 using System.Globalization;
+using System.Linq;
 using SWS;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,10 +82,7 @@ public static class Scene
 
         PurchaseController shop = new GameObject("Shop").AddComponent<PurchaseController>();
         shop.PurchaseId = new[] { "product_1", "product_2" };
-        NPSettings.Billing.Products = new[] {
-            new BillingProduct { ProductIdentifier = "product_1" },
-            new BillingProduct { ProductIdentifier = "product_2" }
-        };
+        NPSettings.Billing.Products = shop.PurchaseId.Select(id => new BillingProduct { ProductIdentifier = id }).ToArray();
         Engine.Play(Time.deltaTime);
     }
 
@@ -105,11 +103,12 @@ public static class Scene
 
     public static string Status() {
         Vector3 p = Bus.transform.position;
+        Water_Collision bus = Bus.GetComponent<Water_Collision>();
         GameManager game = GameManager.Instance;
         return string.Format(CultureInfo.InvariantCulture,
             "bus ({0:F2}, {1:F2}, {2:F2}) kinematic={3} health={4:F2} controls={5} stage={6} count={7} level={8}",
             p.x, p.y, p.z, Bus.GetComponent<Rigidbody>().isKinematic, BusHealthWork.instance.health.fillAmount,
-            Bus.GetComponent<Water_Collision>().controls.activeSelf, Bus.GetComponent<Water_Collision>().counter,
+            bus.controls.activeSelf, bus.counter,
             counter_addition.instance.count, game.levelFailed.activeSelf ? "failed" : game.levelComplete.activeSelf ? "complete" : "running");
     }
 }
