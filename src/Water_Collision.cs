@@ -176,6 +176,7 @@ public int counter;
             controls.SetActive(false); 
             Fader.Instance.FadeIn(1);
             GetComponent<Rigidbody>().isKinematic = true;
+            yield return new WaitForSeconds(1);
             // As at pickup, the drop trigger is removed so it fires only once.
             col.gameObject.GetComponent<bl_MiniMapItem>().DestroyItem(true);
             col.gameObject.SetActive(false);
@@ -184,8 +185,8 @@ public int counter;
             gameObject.transform.localPosition = drop_points[GameManager.Instance.CurrentLevel - 1].transform.localPosition;
             gameObject.transform.localRotation = drop_points[GameManager.Instance.CurrentLevel - 1].transform.localRotation;
             Fader.Instance.FadeOut(1);
-            // Passengers leave one every 1.5 s after this first wait. With 3 passengers, the last
-            // one starts 1.5 + 2 × 1.5 = 4.5 s after contact.
+            // Passengers leave one every 1.5 s after the wait below. With 3 passengers, the last
+            // one starts 1 + 1.5 + 2 × 1.5 = 5.5 s after contact.
             yield return new WaitForSeconds(1.5f);
             if (GameManager.Instance.CurrentLevel == 1) {
                 for(int i =0;i<Level1_passengers.Length;i++) {
