@@ -21,7 +21,7 @@ public class PurchaseController : MonoBehaviour {
 			if(_instance == null) {
 				_instance = FindObjectOfType<PurchaseController>();
 				if(_instance) {
-					if (_instance && _instance.gameObject) DontDestroyOnLoad(_instance.gameObject);
+					DontDestroyOnLoad(_instance.gameObject);
 				}
 			}
 			return _instance;
